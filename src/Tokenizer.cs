@@ -107,13 +107,10 @@ namespace sharedClipboard
 
                 entropy = CreateRandomEntropy(); // create random entropy array
 
-                FileStream fs = new FileStream("Data.dat", FileMode.Create);
-
-                EncryptDataToStream(Buffer, entropy, DataProtectionScope.CurrentUser, fs);
-
-                // If an exception is thrown before this line, the stream is left open until
-                // finalized.
-                fs.Close();
+                using (FileStream fs = new FileStream("Data.dat", FileMode.Create))
+                {
+                    EncryptDataToStream(Buffer, entropy, DataProtectionScope.CurrentUser, fs);
+                }
             }
             catch (Exception e)
             {
@@ -128,15 +125,16 @@ namespace sharedClipboard
         {
             try
             {
-                FileStream fs1 = new FileStream("Data.dat", FileMode.Open);
-                FileInfo fi = new FileInfo("Data.dat");
-                // The cast assumes the file is under 2 GB; a token file is far smaller.
-                int bytesLength = (int)fi.Length;
-                entropy = Config.ReadEntropy(); // read entropy from app.settings
-                byte[] outBuffer = DecryptDataFromStream(entropy, DataProtectionScope.CurrentUser, fs1, bytesLength);
-                fs1.Close();
+                using (FileStream fs1 = new FileStream("Data.dat", FileMode.Open))
+                {
+                    FileInfo fi = new FileInfo("Data.dat");
+                    // The cast assumes the file is under 2 GB; a token file is far smaller.
+                    int bytesLength = (int)fi.Length;
+                    entropy = Config.ReadEntropy(); // read entropy from app.settings
+                    byte[] outBuffer = DecryptDataFromStream(entropy, DataProtectionScope.CurrentUser, fs1, bytesLength);
 
-                return System.Text.Encoding.UTF8.GetString(outBuffer);
+                    return System.Text.Encoding.UTF8.GetString(outBuffer);
+                }
             }
             catch (Exception e)
             {
