@@ -51,15 +51,13 @@ namespace sharedClipboard
         private void OnClickSettings(object sender, RoutedEventArgs e)
         {
             Controllers.OpenSettingsWindow();
-            // Unlike the constructor, these labels drop the "GET:"/"POST:" prefixes.
-            txtUri.Text = Config.GetUri("get");
-            txtUriPost.Text = Config.GetUri("post");
+            txtUri.Text = "GET: " + Config.GetUri("get");
+            txtUriPost.Text = "POST: " + Config.GetUri("post");
             username.Text = Config.TokenId;
         }
 
         /// <summary>
-        /// Times 49 sequential GETs. TimeSpan.Milliseconds is only the 0-999 part, so a 1.2 s
-        /// request records 200; TotalMilliseconds would give the full value.
+        /// Times 49 sequential GETs, each in whole milliseconds.
         /// </summary>
         private async void OnClickSpeedTest(object sender, RoutedEventArgs e)
         {
@@ -76,14 +74,14 @@ namespace sharedClipboard
                 // Each response is ignored; failed requests are timed the same as successful ones.
                 string[] responseStatus = await Controllers.GetStringAsync(Config.GetUri("get"), "?token=" + Config.TokenId);
                 TimeSpan requestTime = DateTime.Now - time;
-                test[i] = requestTime.Milliseconds;
-                txtBlock.Text = string.Format("Current time: {0} ms", requestTime.Milliseconds);
+                test[i] = (int)requestTime.TotalMilliseconds;
+                txtBlock.Text = string.Format("Current time: {0} ms", test[i]);
 
-                // The counter reads i+2 out of 50, so the first request already shows 2/50 (4%)
-                // and the last one shows 50/50 (100%).
-                double percentage = Math.Round((float)(i + 2) / (float)(testLength + 1) * 100F, 0);
+                // The counter reads i+1 out of 49: 1/49 after the first request, 49/49 (100%)
+                // after the last.
+                double percentage = Math.Round((float)(i + 1) / (float)testLength * 100F, 0);
                 progressBar.Value = percentage;
-                txtBlockProgress.Text = string.Format("{0} / {1}", (i + 2), (testLength + 1));
+                txtBlockProgress.Text = string.Format("{0} / {1}", (i + 1), testLength);
             }
             // Min, Max and Average are safe because the array is never empty.
             txtBlock.Text = "\nSpeed test finished!\n" +
@@ -95,7 +93,7 @@ namespace sharedClipboard
         }
         /// <summary>
         /// Any failure is reported by PostAsync in its result, not thrown, so the catch rarely
-        /// runs, and the result status is not checked.
+        /// runs; a refused store or an unreachable server shows the result's message in red.
         /// </summary>
         private async void OnClickSend(object sender, RoutedEventArgs e)
         {
@@ -112,8 +110,15 @@ namespace sharedClipboard
             {
                 string[] response = await Controllers.PostAsync(Config.GetUri("post"), Controllers.ParseJson(payload));
                 TimeSpan requestTime = DateTime.Now - time;
-                // The time is in milliseconds within the second only, as in the speed test.
-                txtBlock.Text += string.Format("Request completed at {0} in {1} ms\n", DateTime.Now, requestTime.Milliseconds);
+                if (response[0] == "0" || response[0] == "1")
+                {
+                    txtBlock.Text += string.Format("Request completed at {0} in {1} ms\n", DateTime.Now, (int)requestTime.TotalMilliseconds);
+                }
+                else
+                {
+                    txtBlock.Foreground = Brushes.Red;
+                    txtBlock.Text = response[1];
+                }
             }
             catch (Exception ex)
             {
@@ -136,7 +141,7 @@ namespace sharedClipboard
                 if (response[0] == "0") // success 200ok
                 {
                     Model.clipboardApiResponse dataResponse = JsonSerializer.Deserialize<Model.clipboardApiResponse>(response[1]);
-                    txtBlock.Text = "Serwer response: \n" + dataResponse.content + "\n" + String.Format("Request completed at {0} in {1} ms\n", DateTime.Now, requestTime.Milliseconds);
+                    txtBlock.Text = "Serwer response: \n" + dataResponse.content + "\n" + String.Format("Request completed at {0} in {1} ms\n", DateTime.Now, (int)requestTime.TotalMilliseconds);
                 }
                 else if (response[0] == "1") //204no content 
                 {
