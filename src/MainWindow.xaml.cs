@@ -150,8 +150,10 @@ namespace sharedClipboard
                 else
                 {
                     // The error path expects a JSON "message"; a transport failure returns plain
-                    // text here, which throws into the catch.
-                    Model.errorResponse dataResponse = JsonSerializer.Deserialize<Model.errorResponse>(response[1]);
+                    // text, which is shown as the message itself.
+                    Model.errorResponse dataResponse;
+                    try { dataResponse = JsonSerializer.Deserialize<Model.errorResponse>(response[1]); }
+                    catch (JsonException) { dataResponse = new Model.errorResponse { message = response[1] }; }
                     txtBlock.Foreground = Brushes.Red;
                     txtBlock.Text = "Error: " + dataResponse.message; // response from server
                 }
