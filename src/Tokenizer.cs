@@ -3,8 +3,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
-using System.Text;
-using System.Security.Cryptography;
 using System.IO;
 
 namespace sharedClipboard
@@ -125,13 +123,13 @@ namespace sharedClipboard
         {
             try
             {
-                using (FileStream fs1 = new FileStream("Data.dat", FileMode.Open))
+                using (FileStream fs = new FileStream("Data.dat", FileMode.Open))
                 {
                     FileInfo fi = new FileInfo("Data.dat");
                     // The cast assumes the file is under 2 GB; a token file is far smaller.
                     int bytesLength = (int)fi.Length;
                     entropy = Config.ReadEntropy(); // read entropy from app.settings
-                    byte[] outBuffer = DecryptDataFromStream(entropy, DataProtectionScope.CurrentUser, fs1, bytesLength);
+                    byte[] outBuffer = DecryptDataFromStream(entropy, DataProtectionScope.CurrentUser, fs, bytesLength);
 
                     return System.Text.Encoding.UTF8.GetString(outBuffer);
                 }
