@@ -19,11 +19,11 @@ namespace sharedClipboard
         static TextBox log;
         static PasswordBox password;
 
-        static Window logingWindow;
+        static Window loginWindow;
         public Login()
         {
             InitializeComponent();
-            logingWindow = this;
+            loginWindow = this;
 
             log = txtLog;
             username = txtUsername;
@@ -84,7 +84,7 @@ namespace sharedClipboard
                 // exactly "token".
                 Config.TokenId = JsonSerializer.Deserialize<Model.tokenApiResponse>(token).token;
                 EncryptToken();
-                logingWindow.Close(); // close login window on success
+                loginWindow.Close(); // close login window on success
             }
             catch (Exception ex)
             {
