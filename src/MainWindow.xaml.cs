@@ -29,7 +29,6 @@ namespace sharedClipboard
             username = txtBoxUsername;
             txtUri = txtBoxUri;
             txtUriPost = txtBoxUriPost;
-            var progress = progressBar;
             
             // The settings dialog is modal, so the labels below show values after any login done
             // there.
@@ -79,7 +78,7 @@ namespace sharedClipboard
 
                 // The counter reads i+1 out of 49: 1/49 after the first request, 49/49 (100%)
                 // after the last.
-                double percentage = Math.Round((float)(i + 1) / (float)testLength * 100F, 0);
+                double percentage = Math.Round((float)(i + 1) / testLength * 100F, 0);
                 progressBar.Value = percentage;
                 txtBlockProgress.Text = string.Format("{0} / {1}", (i + 1), testLength);
             }
@@ -87,7 +86,7 @@ namespace sharedClipboard
             txtBlock.Text = "\nSpeed test finished!\n" +
                             string.Format("Best time: {0}\n", test.Min()) +
                             string.Format("Worst time: {0}\n", test.Max()) +
-                            string.Format("Avarage time: {0}\n", Math.Round((double)test.Average(), 2)) +
+                            string.Format("Avarage time: {0}\n", Math.Round(test.Average(), 2)) +
                             "Thank you for participating.\n";
             progressBar.Visibility = Visibility.Hidden;
         }
