@@ -78,8 +78,7 @@ namespace sharedClipboard
         /// </summary>
         public static void SaveEntropy(byte[] entropy)
         {
-            string hashEntropy = Convert.ToBase64String(entropy); // convert entropy do base64 string
-            Properties.Settings.Default.entropy = hashEntropy;
+            Properties.Settings.Default.entropy = Convert.ToBase64String(entropy); // convert entropy to base64 string
             Properties.Settings.Default.Save();
         }
         public static byte[] ReadEntropy()

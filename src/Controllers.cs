@@ -98,8 +98,7 @@ namespace sharedClipboard
         {
             // Clipboard access needs an STA thread, so call this from the UI thread; it returns an
             // empty string when no text is present.
-            string txtFromClipboard = System.Windows.Clipboard.GetText();
-            return txtFromClipboard;
+            return System.Windows.Clipboard.GetText();
         }
 
         /// <summary>
@@ -113,8 +112,7 @@ namespace sharedClipboard
                 PropertyNamingPolicy = JsonNamingPolicy.CamelCase,
                 WriteIndented = true
             }; 
-            StringContent content = new StringContent(JsonSerializer.Serialize(obj, options), Encoding.UTF8, "application/json");
-            return content;
+            return new StringContent(JsonSerializer.Serialize(obj, options), Encoding.UTF8, "application/json");
         }
 
         /// <summary>
@@ -133,8 +131,7 @@ namespace sharedClipboard
         }
         public static MessageBoxResult OpenDialogBox(string text, string title, MessageBoxButton button, MessageBoxImage icon)
         {
-            MessageBoxResult messageBoxResult = MessageBox.Show(text, title, button, icon);
-            return messageBoxResult;
+            return MessageBox.Show(text, title, button, icon);
         }
         public static void ShowMessageBox(string text)
         {
